@@ -1,0 +1,3 @@
+namespace OptiLanguageMaster.Core.Enums;
+
+public enum TranslationItemStatus { Pending, Completed, Failed, Cached }

@@ -1,0 +1,3 @@
+namespace OptiLanguageMaster.Core.Enums;
+
+public enum TranslationJobStatus { Pending, Running, Completed, Failed }
